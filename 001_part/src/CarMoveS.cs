@@ -243,6 +243,15 @@ public class CarMoveS : MonoBehaviour
     }
 
     /// <summary>
+    /// Receives the steering constant that Init sends to the chosen kart and keeps it as the
+    /// kart's turn setting.
+    /// </summary>
+    void SteerConstantSet(float value)
+    {
+        turnangle = value;
+    }
+
+    /// <summary>
     /// Freezes the chassis by making it kinematic after saving its velocities, which OnResumeGame
     /// re-applies.
     /// </summary>
@@ -703,7 +712,7 @@ public class CarMoveS : MonoBehaviour
                             {
                                 SoundScript.soundObject.audio.PlayOneShot(SoundScript.wood);
                             }
-                            else if (coll.gameObject.GetComponent<Axe>() != null || coll.gameObject.GetComponent<SelfRotation>() != null)
+                            else if (coll.gameObject.GetComponent<Axe>() != null || coll.gameObject.GetComponent<SelfRotate>() != null)
                             {
                                 SoundScript.soundObject.audio.PlayOneShot(SoundScript.metal);
                             }

@@ -175,9 +175,9 @@ public class MainController : MonoBehaviour
 		}
 		
 		
-		if (pickups_wrongways.wrongway)
+		if (DirectionTest2.wrongway)
 		{
-			pickups_wrongways.wrongway.SetActive(false);
+			DirectionTest2.wrongway.SetActive(false);
 		}
 		
 		DirectionTest3.current = null;

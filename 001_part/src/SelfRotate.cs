@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class SelfRotate : MonoBehaviour {
 
+    public static GameObject chassis;
+
 
     /*
      *Attached to the 3d coin model in the game,to rotate it as a self rotation.
@@ -12,7 +14,7 @@ public class SelfRotate : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-	  
+        chassis = GameObject.Find("KartParentSmall" + VehicleSelection.vehicle_number);
 	}
 	
 	// Update is called once per frame

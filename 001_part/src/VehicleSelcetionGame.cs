@@ -265,7 +265,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 
 	void assignnew(GameObject g){
 		CameraAngleChange.chassis = g;
-		SelfRotation.chassis = g;
+		SelfRotate.chassis = g;
 		CarMoveS.chassis = g;
 		DirectionTest.kart = g;
 		DirectionTest2.kart = g;
@@ -282,7 +282,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 		Specialpointscript.chassis = g;
 		wheelrotation.chassis = g;
 		wheelrotationnoturn.chassis = g;
-		pickups_wrongways.kart = g;
+		DirectionTest2.kart = g;
 	}
 
 

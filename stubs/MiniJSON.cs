@@ -1,0 +1,52 @@
+// Stands in for MiniJSON, the JSON decoder that TaltetixFacade and TaltetixConf call; it hands on
+// to System.Text.Json.
+using System.Collections;
+using System.Text.Json;
+
+public class MiniJSON
+{
+	/// <summary>
+	/// Objects become Hashtable, arrays ArrayList, numbers double; text that is not JSON gives null.
+	/// </summary>
+	public static object jsonDecode(string json)
+	{
+		if (json == null)
+			return null;
+		try
+		{
+			using (JsonDocument doc = JsonDocument.Parse(json))
+				return Convert(doc.RootElement);
+		}
+		catch (JsonException)
+		{
+			return null;
+		}
+	}
+
+	static object Convert(JsonElement e)
+	{
+		switch (e.ValueKind)
+		{
+			case JsonValueKind.Object:
+				Hashtable table = new Hashtable();
+				foreach (JsonProperty p in e.EnumerateObject())
+					table[p.Name] = Convert(p.Value);
+				return table;
+			case JsonValueKind.Array:
+				ArrayList list = new ArrayList();
+				foreach (JsonElement item in e.EnumerateArray())
+					list.Add(Convert(item));
+				return list;
+			case JsonValueKind.Number:
+				return e.GetDouble();
+			case JsonValueKind.String:
+				return e.GetString();
+			case JsonValueKind.True:
+				return true;
+			case JsonValueKind.False:
+				return false;
+			default:
+				return null;
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty scene at 30 frames a second, with its own PlayerPrefs file and
+/// the log kept in 'log'.
+/// </summary>
+public abstract class GameTest
+{
+	protected readonly StringWriter log = new StringWriter();
+
+	protected GameTest()
+	{
+		Console.SetOut(log);
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "kart-tests", Guid.NewGuid() + ".txt");
+		Application.targetFrameRate = 30;
+		VehicleSelection.vehicle_number = 0;
+		EngineHost.SceneBuilder = name => { };
+		EngineHost.Load("test");
+	}
+
+	protected static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+			EngineHost.Step();
+	}
+
+	protected static GameObject Place(string name, Vector3 position)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.position = position;
+		return g;
+	}
+
+	protected static void Near(float expected, float actual, float tolerance = 0.01f)
+	{
+		Assert.True(Math.Abs(expected - actual) <= tolerance, "expected " + expected + " but was " + actual);
+	}
+
+	/// <summary>Signed angle in -180..180.</summary>
+	protected static float Signed(float angle)
+	{
+		return angle > 180f ? angle - 360f : angle;
+	}
+}
