@@ -189,8 +189,21 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public void PlayOneShot(AudioClip clip) { Console.WriteLine("[sound] " + (clip != null ? clip.name : "none") + " on " + name); }
-		public void Stop() { Console.WriteLine("[sound] stop on " + name); }
+		bool playing;
+
+		public void PlayOneShot(AudioClip clip)
+		{
+			playing = true;
+			Console.WriteLine("[sound] " + (clip != null ? clip.name : "none") + " on " + name);
+		}
+
+		/// <summary>Stops what this source plays; a line only when something was playing.</summary>
+		public void Stop()
+		{
+			if (playing)
+				Console.WriteLine("[sound] stop on " + name);
+			playing = false;
+		}
 	}
 
 	public struct Keyframe
