@@ -146,6 +146,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 							PlayerPrefs.SetInt("cheese_total",PlayerProperties.cheesecount_total);
 							cheese_total_text.text = ""+PlayerProperties.cheesecount_total;
 							VehicleSelection.cheese_lock[index]++;
+							PlayerPrefs.SetInt("cheese_lock"+index, VehicleSelection.cheese_lock[index]);
 							Debug.Log("cheese_lock[index]  " + VehicleSelection.cheese_lock[index]);
 						}
 					}
@@ -158,6 +159,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 							PlayerPrefs.SetInt("cheese_total",PlayerProperties.cheesecount_total);
 							cheese_total_text.text = ""+PlayerProperties.cheesecount_total;
 							VehicleSelection.life_lock[index]++;
+							PlayerPrefs.SetInt("life_lock"+index, VehicleSelection.life_lock[index]);
 						}
 					}
 					GUI.Button(new Rect(Screen.width/1.8f,Screen.height/20,VehicleSelection.items_width,VehicleSelection.items_height),""+VehicleSelection.life_cost[index,VehicleSelection.life_lock[index]],items_style);
@@ -169,6 +171,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 							PlayerPrefs.SetInt("cheese_total",PlayerProperties.cheesecount_total);
 							cheese_total_text.text = ""+PlayerProperties.cheesecount_total;
 							VehicleSelection.dist_lock[index]++;
+							PlayerPrefs.SetInt("dist_lock"+index, VehicleSelection.dist_lock[index]);
 						}
 					}
 					GUI.Button(new Rect(Screen.width-Screen.width/2.8f,285.0f,VehicleSelection.items_width,VehicleSelection.items_height),""+VehicleSelection.dist_cost[index,VehicleSelection.dist_lock[index]],items_style);

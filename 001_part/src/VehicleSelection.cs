@@ -239,21 +239,21 @@ public class VehicleSelection : MonoBehaviour {
 		
 		for(int i=0;i<7;i++){
 		if(PlayerPrefs.HasKey("life_lock"+i)){
-			cheese_lock[i]=PlayerPrefs.GetInt("life_lock"+i);}
+			life_lock[i]=PlayerPrefs.GetInt("life_lock"+i);}
 			else{
 			
 			PlayerPrefs.SetInt("life_lock"+i, 0);
-			cheese_lock[i]=PlayerPrefs.GetInt("life_lock"+i);
+			life_lock[i]=PlayerPrefs.GetInt("life_lock"+i);
 			}
 		}
 		
 		for(int i=0;i<7;i++){
 		if(PlayerPrefs.HasKey("dist_lock"+i)){
-			cheese_lock[i]=PlayerPrefs.GetInt("dist_lock"+i);}
+			dist_lock[i]=PlayerPrefs.GetInt("dist_lock"+i);}
 			else{
 			
 			PlayerPrefs.SetInt("dist_lock"+i, 0);
-			cheese_lock[i]=PlayerPrefs.GetInt("dist_lock"+i);
+			dist_lock[i]=PlayerPrefs.GetInt("dist_lock"+i);
 			}
 		}
 		
@@ -650,7 +650,8 @@ public class VehicleSelection : MonoBehaviour {
 	PlayerProperties.cheesecount_total-=cheese_cost[index,cheese_lock[index]];
 	PlayerPrefs.SetInt("cheese_total", PlayerProperties.cheesecount_total);
 	cheese_total_text.text =""+PlayerProperties.cheesecount_total;
-	cheese_lock[index]++;}
+	cheese_lock[index]++;
+	PlayerPrefs.SetInt("cheese_lock"+index, cheese_lock[index]);}
 	
 	}
 	}
@@ -662,7 +663,8 @@ public class VehicleSelection : MonoBehaviour {
 	PlayerProperties.cheesecount_total-=life_cost[index,life_lock[index]];
 	PlayerPrefs.SetInt("cheese_total", PlayerProperties.cheesecount_total);
 	cheese_total_text.text =""+PlayerProperties.cheesecount_total;
-	life_lock[index]++;}
+	life_lock[index]++;
+	PlayerPrefs.SetInt("life_lock"+index, life_lock[index]);}
 	
 	}
 	
