@@ -47,3 +47,38 @@ public abstract class GameTest
 		return angle > 180f ? angle - 360f : angle;
 	}
 }
+
+/// <summary>Tests that start the game at the menu through the example's scene builders.</summary>
+public abstract class SceneTest : GameTest
+{
+	/// <summary>Title view to the selection.</summary>
+	protected static void ToSelection()
+	{
+		Player.Start();
+		Frames(2);
+		Player.Tap("play");
+		Frames(30);
+	}
+
+	/// <summary>Chooses kart n from the selection, plays, and waits for the start menu.</summary>
+	protected static void PlayKart(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			Player.Click("but_next");
+			Frames(15);
+		}
+		Player.Click("but_play");
+		Frames(2);
+	}
+
+	/// <summary>From the menu to driving: kart n, start menu tapped, countdown over.</summary>
+	protected static void Drive(int n = 0)
+	{
+		ToSelection();
+		PlayKart(n);
+		Player.Tap(400, 240);
+		Frames(100);
+		Assert.Equal(2, MainController.state);
+	}
+}
