@@ -234,6 +234,7 @@ public class MainController : MonoBehaviour
 		r_cheese_gameover_label = GameObject.Find("r_cheese_gameover_label");
 		r_back_gameover = GameObject.Find("r_back_gameover");
 		r_restart_gameover = GameObject.Find("r_restart_gameover");
+		r_buy_gameover = GameObject.Find("r_buy_gameover");
 		
 	}
 	
@@ -591,7 +592,7 @@ public class MainController : MonoBehaviour
 					// the score is floor(40 + 523/10) = 92, and the total then becomes 40 + 52 =
 					// 92. Changing the order would count the bonus twice.
 					PlayerProperties.score = (Mathf.Floor(PlayerProperties.cheesecount_total + (Mathf.Floor(PlayerProperties.distance) / PlayerProperties.distance_cheese_divider)));
-					r_score_gameover.text = "" + PlayerProperties.score;
+					StartCoroutine(ScoreCoroutine(PlayerProperties.score, r_score_gameover));
 					
 					// Must come after the score is computed, so the high-score label below shows
 					// the updated value.
@@ -666,6 +667,11 @@ public class MainController : MonoBehaviour
 						if (r_hitinfo.collider.gameObject == r_back_gameover)
 						{
 							Application.LoadLevel(0);
+						}
+						// Moving the container off the origin opens the kart shop.
+						if (r_hitinfo.collider.gameObject == r_buy_gameover)
+						{
+							r_container.transform.localPosition = new Vector3(1, 0, 0);
 						}
 						
 					}
