@@ -51,7 +51,6 @@ public class CarMoveS : MonoBehaviour
     public static Texture2D armor_rat;
 
     public static int gravity_state = 0;   //0 - world     1 - local
-    private int shake;   //if 20, it means crashing
     public static int pausecount = 0;  //pausecount is included in pause_mode count. HUD textures related
     public static bool pause = false;   
 
@@ -730,7 +729,7 @@ public class CarMoveS : MonoBehaviour
                     // Setting the flag hands obstacle resetting to MainController.
                     MainController.ObstacleReposition = true;  //in maincontroller
                     MainController.gameover = 1;
-                    shake = 20;
+                    camerashake.shake = 20;
                     savedVelocitydummy = chassis.rigidbody.velocity;
                     savedAngularVelocitydummy = chassis.rigidbody.angularVelocity;
                     // A velocity change of -1.8 times the current motion leaves the kart moving

@@ -19,6 +19,7 @@ public class DifficultyIncreased: MonoBehaviour
 
 	void Update()
 	{
+		r = HudCam.ScreenPointToRay(Input.mousePosition);
 		
 		if(Physics.Raycast(r, out hitinfo))
 		{
