@@ -141,7 +141,7 @@ public static class Scenes
 		Box("ok_pause_alert", new Vector3(-2, 0, 0), 1f, alert);
 		Box("home_pause_alert", new Vector3(2, 0, 0), 1f, alert);
 		GameObject difficulty = Obj("difficulty_increased_text", new Vector3(0, 0, 12), h);
-		Box("ok", new Vector3(0, -2, 0), 1f, difficulty.transform);
+		Box("ok", new Vector3(4, -2, 0), 1f, difficulty.transform);
 		difficulty.AddComponent<DifficultyIncreased>();
 		for (int i = 1; i <= 3; i++)
 			Obj("difficulty" + i, new Vector3(-6 + i, 4, 10), h);
@@ -237,7 +237,7 @@ public static class Scenes
 		{
 			GameObject spirax = Box(name, Track(name == "spirax_final" ? 480 : name == "spirax_1" ? 170 : 270, 10), 4f);
 			Obj("campos", new Vector3(3, 2, 0), spirax.transform).transform.eulerAngles = TrackYaw;
-			Shown(Obj("door", new Vector3(0, 0.5f, 0), spirax.transform));
+			Shown(Obj("door", Vector3.zero, spirax.transform));
 			Obj("spiral", Vector3.zero, spirax.transform).AddComponent<SpiraxRotate>();
 		}
 
