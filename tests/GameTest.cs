@@ -19,6 +19,8 @@ public abstract class GameTest
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "kart-tests", Guid.NewGuid() + ".txt");
 		Application.targetFrameRate = 30;
 		VehicleSelection.vehicle_number = 0;
+		PlayerProperties.number_of_lives = 0;
+		UnityEngine.Random.seed = 0;
 		EngineHost.SceneBuilder = name => { };
 		EngineHost.Load("test");
 	}
@@ -72,13 +74,39 @@ public abstract class SceneTest : GameTest
 		Frames(2);
 	}
 
+	protected static void Unlock(params int[] karts)
+	{
+		foreach (int k in karts)
+			PlayerPrefs.SetInt("lock_vehicle" + k, 0);
+	}
+
+	protected static string Hud(string name)
+	{
+		return GameObject.Find(name).GetComponent<TextMesh>().text;
+	}
+
+	protected static GameObject Kart { get { return CarMoveS.chassis; } }
+
+	/// <summary>The kart stands where the named object is.</summary>
+	protected static void KartAt(string name)
+	{
+		Assert.True(Vector3.Distance(GameObject.Find(name).transform.position, Kart.transform.position) < 0.01f, "kart at " + Kart.transform.position + ", not at " + name);
+	}
+
+	/// <summary>A crash into the named obstacle, and the second that CarMoveS waits before the menu.</summary>
+	protected static void Crash(string obstacle)
+	{
+		Player.Touch(obstacle);
+		Frames(31);
+	}
+
 	/// <summary>From the menu to driving: kart n, start menu tapped, countdown over.</summary>
 	protected static void Drive(int n = 0)
 	{
 		ToSelection();
 		PlayKart(n);
 		Player.Tap(400, 240);
-		Frames(100);
+		Frames(120);
 		Assert.Equal(2, MainController.state);
 	}
 }
