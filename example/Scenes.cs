@@ -206,9 +206,9 @@ public static class Scenes
 		sounds.AddComponent<SoundScript>();
 	}
 
-	static GameObject Obstacle(string name, Vector3 at, bool tagged = true)
+	static GameObject Obstacle(string name, Vector3 at, bool tagged = true, Transform parent = null)
 	{
-		GameObject o = Shown(Box(name, at, 2f, null, tagged ? "obstacle" : null));
+		GameObject o = Shown(Box(name, at, 2f, parent, tagged ? "obstacle" : null));
 		o.AddComponent<MeshExploder>();
 		return o;
 	}
@@ -268,12 +268,13 @@ public static class Scenes
 		Box("water2", Track(60, 56), 4f);
 		Box("tunnel_1", Track(900), 6f, null, null, true);
 
-		Crusher crusher = Obstacle("animatedObstacle", Track(120, 30), false).AddComponent<Crusher>();
+		Transform animated = Obj("animated", Track(120, 30)).transform;
+		Crusher crusher = Obstacle("animatedObstacle", new Vector3(0, 0, 0), false, animated).AddComponent<Crusher>();
 		crusher.myanimcurve = new AnimationCurve(new Keyframe(0, 0.05f), new Keyframe(1, 0.2f));
-		Axe axe = Obstacle("animatedObstacle", Track(130, 30), false).AddComponent<Axe>();
+		Axe axe = Obstacle("animatedObstacle", new Vector3(0, 0, 10), false, animated).AddComponent<Axe>();
 		axe.myanimcurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
-		Obstacle("animatedObstacle", Track(140, 30), false).AddComponent<HotLine>();
-		Obstacle("animatedObstacle", Track(150, 30), false).AddComponent<SelfRotate>();
+		Obstacle("animatedObstacle", new Vector3(0, 0, 20), false, animated).AddComponent<HotLine>();
+		Obstacle("animatedObstacle", new Vector3(0, 0, 30), false, animated).AddComponent<SelfRotate>();
 
 		Obj("boat", Track(200, 50)).AddComponent<Buoyancy>();
 		Obj("cuttingring", Track(250, 30)).AddComponent<CuttingRing>();
