@@ -36,6 +36,8 @@ public static class Scenes
 		if (parent != null)
 			g.transform.parent = parent;
 		g.transform.localPosition = at;
+		g.transform.localRotation = Quaternion.identity;
+		g.transform.localScale = Vector3.one;
 		return g;
 	}
 
