@@ -115,6 +115,7 @@ public static class Player
 		s.AppendFormat("\n  state {0}, sector {1}, difficulty {2}, lives {3}, cheese total {4}, kart {5} at {6} speed {7:F1}", MainController.state, MainController.sublevel + 1,
 			MainController.difficulty, PlayerProperties.number_of_lives, PlayerProperties.cheesecount_total, CarMoveS.chassis.name, CarMoveS.chassis.transform.position,
 			CarMoveS.chassis.rigidbody.velocity.magnitude);
+		s.AppendFormat("\n  main camera at {0} angles {1}", Camera.main.transform.position, Camera.main.transform.eulerAngles);
 		s.AppendFormat("\n  hud: {0} | {1} | cheese {2} | required {3} | routes {4} | {5}{6}{7}{8}", Text("distance_hud"), Text("life_hud"), Text("cheese_hud"),
 			Text("cheeserequired_hud"), Text("routes_hud"), Text("text_321"), GameObject.Find("wrongway") ? " | WRONG WAY" : "", GameObject.Find("pause_alert") ? " | PAUSED" : "", GameObject.Find("difficulty_increased_text") ? " | DIFFICULTY INCREASED" : "");
 		if (Open("r_gameover_menu"))

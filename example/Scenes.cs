@@ -110,6 +110,7 @@ public static class Scenes
 		cam.AddComponent<DirectionTest3>();
 		cam.AddComponent<DirectionTest2>();
 		cam.AddComponent<camerashake>();
+		cam.AddComponent<CameraAngleChange>();
 
 		Hud();
 		Report();
@@ -278,7 +279,10 @@ public static class Scenes
 		Obstacle("animatedObstacle", new Vector3(0, 0, 20), false, animated).AddComponent<HotLine>();
 		Obstacle("animatedObstacle", new Vector3(0, 0, 30), false, animated).AddComponent<SelfRotate>();
 
-		Obj("boat", Track(200, 50)).AddComponent<Buoyancy>();
+		GameObject boat = Obj("boat", Track(200, 50));
+		boat.AddComponent<Buoyancy>();
+		boat.AddComponent<Rigidbody>().isKinematic = true;
+		boat.AddComponent<NewBehaviourScript>();
 		Obj("cuttingring", Track(250, 30)).AddComponent<CuttingRing>();
 		Obj("fan", Track(260, 30)).AddComponent<FanSpin>();
 		Obj("diamond", Track(270, 30)).AddComponent<CloseZoom>();

@@ -49,7 +49,7 @@ namespace com.h.a.z.u
 		public static string GetXData() { return GetXData(""); }
 		public static string GetXData(string appid) { string v; return XData.TryGetValue(appid, out v) ? v : null; }
 
-		public static void SetAdEnabled(bool value) { adEnabled = value; }
+		public static void SetAdEnabled(bool value) { adEnabled = value; Log("SetAdEnabled", value); }
 		public static bool GetAdEnabled() { return adEnabled; }
 		public static void ShowAd(int mode, int pos) { Log("ShowAd", mode, pos); }
 		public static void HideAd(int mode) { Log("HideAd", mode); }

@@ -32,6 +32,8 @@ public class PropsTests : GameTest
 	public void BuoyancyBobsAroundItsStart()
 	{
 		Buoyancy b = Place("boat", new Vector3(0, 2, 0)).AddComponent<Buoyancy>();
+		b.gameObject.AddComponent<Rigidbody>();
+		b.gameObject.AddComponent<NewBehaviourScript>();
 		float low = 2f, high = 2f;
 		for (int i = 0; i < 60; i++)
 		{
@@ -41,6 +43,7 @@ public class PropsTests : GameTest
 		}
 		Assert.InRange(low, 1.7f, 1.76f);
 		Assert.InRange(high, 2.24f, 2.3f);
+		Assert.DoesNotContain("Error", log.ToString());
 	}
 
 	[Fact]
