@@ -108,7 +108,6 @@ namespace UnityEngine
 		public Collision(Collider collider) { this.collider = collider; }
 		public Collider collider { get; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Renderer : Component
@@ -215,7 +214,7 @@ namespace UnityEngine
 	/// <summary>Evaluated linearly between the keys the host sets, clamped outside them.</summary>
 	public sealed class AnimationCurve
 	{
-		public Keyframe[] keys;
+		readonly Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
 
 		public float Evaluate(float t)

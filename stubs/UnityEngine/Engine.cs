@@ -141,7 +141,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; } = 0.02f;
-		public static float time { get { return (float)EngineHost.time; } }
 		/// <summary>Advances with the frames, so runs repeat.</summary>
 		public static float realtimeSinceStartup { get { return (float)EngineHost.time; } }
 		public static int frameCount { get; internal set; }
@@ -167,7 +166,7 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static bool mouseUp;
-		public static Vector3 mousePosition { get; set; }
+		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
@@ -215,7 +214,7 @@ namespace UnityEngine
 		/// <summary>GUI y runs down from the top, the mouse's up from the bottom.</summary>
 		static bool Hit(Rect r)
 		{
-			return Input.GetMouseButtonUp(0) && r.Contains(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+			return Input.GetMouseButtonUp(0) && r.Contains(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0));
 		}
 	}
 
@@ -339,7 +338,6 @@ namespace UnityEngine
 		public static int seed { set { r = new System.Random(value); } }
 		/// <summary>The maximum is excluded.</summary>
 		public static int Range(int min, int max) { return max > min ? r.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + (float)r.NextDouble() * (max - min); }
 	}
 
 	public static class SystemInfo

@@ -46,10 +46,7 @@ namespace UnityEngine
 		/// <summary>A deep copy of the object, its children and components, named "...(Clone)".</summary>
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component c)
-				return ((GameObject)Instantiate(c.gameObject)).GetComponents<Component>()[c.gameObject.GetComponents<Component>().ToList().IndexOf(c)];
-			if (!(original is GameObject g))
-				return (Object)original.MemberwiseClone();
+			GameObject g = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = CloneTree(g, null, map);
 			clone.name = g.name + "(Clone)";
@@ -197,7 +194,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
@@ -208,10 +204,8 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-		public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
 	}
 
 	public class Behaviour : Component
