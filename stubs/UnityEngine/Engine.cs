@@ -42,6 +42,7 @@ namespace UnityEngine
 			finally { buildingAsset = false; }
 		}
 
+		/// <summary>Each behaviour is checked just before it is handed out, so one that an earlier call disabled or destroyed is skipped.</summary>
 		static IEnumerable<MonoBehaviour> Running()
 		{
 			return objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList()
@@ -51,8 +52,8 @@ namespace UnityEngine
 
 		static void Phase(string method)
 		{
-			foreach (MonoBehaviour b in Running().ToList())
-				if (b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
+			foreach (MonoBehaviour b in Running())
+				if (b.started)
 					b.Call(method, null);
 		}
 
@@ -63,11 +64,11 @@ namespace UnityEngine
 			Time.deltaTime = dt;
 			time += dt;
 			Time.frameCount++;
-			foreach (MonoBehaviour b in Running().ToList())
+			foreach (MonoBehaviour b in Running())
 			{
 				if (!b.awoken)
 					b.DoAwake();
-				if (!b.started && !b.destroyed)
+				if (!b.started)
 				{
 					b.started = true;
 					b.Call("Start", null);
