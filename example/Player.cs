@@ -92,6 +92,11 @@ public static class Player
 		return t != null ? t.text : "";
 	}
 
+	static bool Hidden(GameObject g)
+	{
+		return g != null && g.renderer != null && !g.renderer.enabled;
+	}
+
 	static bool Open(string name)
 	{
 		GameObject g = GameObject.Find(name);
@@ -112,12 +117,13 @@ public static class Player
 			s.Append("\n  buttons: " + string.Join(" ", new[] { "but_next", "but_prev", "but_play", "but_back", "but_buy" }.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "but_cheese" + i, "but_life" + i })).Where(b => GameObject.Find(b))));
 			return s.ToString();
 		}
-		s.AppendFormat("\n  state {0}, sector {1}, difficulty {2}, lives {3}, cheese total {4}, kart {5} at {6} speed {7:F1}", MainController.state, MainController.sublevel + 1,
+		s.AppendFormat("\n  state {0}, sector {1}, difficulty {2}, lives {3}, cheese total {4}, kart {5} at {6} speed {7:F1}{8}", MainController.state, MainController.sublevel + 1,
 			MainController.difficulty, PlayerProperties.number_of_lives, PlayerProperties.cheesecount_total, CarMoveS.chassis.name, CarMoveS.chassis.transform.position,
-			CarMoveS.chassis.rigidbody.velocity.magnitude);
+			CarMoveS.chassis.rigidbody.velocity.magnitude, Hidden(CarMoveS.chassis.transform.FindChild("Kart").gameObject) ? ", body hidden" : "");
 		s.AppendFormat("\n  main camera at {0} angles {1}", Camera.main.transform.position, Camera.main.transform.eulerAngles);
-		s.AppendFormat("\n  hud: {0} | {1} | cheese {2} | required {3} | routes {4} | {5}{6}{7}{8}", Text("distance_hud"), Text("life_hud"), Text("cheese_hud"),
-			Text("cheeserequired_hud"), Text("routes_hud"), Text("text_321"), GameObject.Find("wrongway") ? " | WRONG WAY" : "", GameObject.Find("pause_alert") ? " | PAUSED" : "", GameObject.Find("difficulty_increased_text") ? " | DIFFICULTY INCREASED" : "");
+		s.AppendFormat("\n  hud: {0} | {1} | cheese {2} (plane {9:F2}) | required {3} | routes {4} | {5}{6}{7}{8}{10}", Text("distance_hud"), Text("life_hud"), Text("cheese_hud"),
+			Text("cheeserequired_hud"), Text("routes_hud"), Text("text_321"), GameObject.Find("wrongway") ? " | WRONG WAY" : "", GameObject.Find("pause_alert") ? " | PAUSED" : "", GameObject.Find("difficulty_increased_text") ? " | DIFFICULTY INCREASED" : "",
+			GameObject.Find("HudCam").transform.FindChild("Plane").localScale.x, Hidden(GameObject.Find("mine")) ? " | mine hidden" : "");
 		if (Open("r_gameover_menu"))
 			s.AppendFormat("\n  game over: cheese {0}, distance {1}, bonus {2}, score {3}, high score {4}, total {5}", Text("r_cheese_gameover"), Text("r_distance_gameover"),
 				Text("r_bonuscheese_gameover"), Text("r_score_gameover"), Text("r_highscore_gameover"), Text("r_cheese_total"));

@@ -28,6 +28,7 @@ public class PickupCrashTests : SceneTest
 		Assert.True(cheese.transform.localScale.x < 1f);
 		Frames(30);
 		Assert.Null(cheese.GetComponent<MakeSmall>());
+		Assert.Equal(1f, GameObject.Find("HudCam").transform.FindChild("Plane").localScale.x);
 		Assert.False(cheese.renderer.enabled);
 		Assert.True(cheese.collider.enabled);
 		Assert.Null(GameObject.Find("cheese_particle0"));
@@ -63,6 +64,18 @@ public class PickupCrashTests : SceneTest
 		Assert.False(brick.collider.isTrigger);
 		Assert.Equal(1f, body.color.a);
 		Assert.Equal("Diffuse", body.shader.name);
+	}
+
+	[Fact]
+	public void ArmorOnAKartWithOneBodyMaterialRunsToItsEnd()
+	{
+		Unlock(1);
+		Drive(1);
+		Player.Touch("arrmor1");
+		Frames(13 * 30);
+		Assert.False(GameObject.Find("brickObstacle").collider.isTrigger);
+		Assert.Equal(1f, Kart.transform.FindChild("Kart").renderer.materials[0].color.a);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -157,6 +170,8 @@ public class PickupCrashTests : SceneTest
 		Assert.Equal(at.ToString(), mine.transform.position.ToString());
 
 		Player.Tap("r_ok_crashed", "reportcam");
+		Assert.True(mine.renderer.enabled);
+		Assert.True(Kart.transform.FindChild("Kart").renderer.enabled);
 		Player.Touch("mine");
 		Assert.Equal(3, MainController.state);
 		Assert.Equal(0, PlayerProperties.number_of_lives);
@@ -184,5 +199,28 @@ public class PickupCrashTests : SceneTest
 		Assert.Equal(3, MainController.state);
 		Assert.Equal(0, PlayerProperties.number_of_lives);
 		Assert.Equal("felldown", MainController.r_pic.renderer.material.mainTexture.name);
+	}
+
+	[Fact]
+	public void AFallCostsOneLife()
+	{
+		Drive();
+		PlayerProperties.number_of_lives = 3;
+		Player.Touch("hollowObstacle");
+		Frames(55);
+		Assert.Equal(19, MainController.state);
+		Assert.Equal(2, PlayerProperties.number_of_lives);
+	}
+
+	[Fact]
+	public void Water2TripsTheKart()
+	{
+		Drive();
+		PlayerProperties.number_of_lives = 2;
+		Player.Touch("water2");
+		Frames(55);
+		Assert.Equal(18, MainController.state);
+		Assert.Equal(1, PlayerProperties.number_of_lives);
+		Assert.Equal("tripped", MainController.r_pic.renderer.material.mainTexture.name);
 	}
 }

@@ -672,7 +672,7 @@ public class CarMoveS : MonoBehaviour
         // Crashes and mines count only while the state is below 3.
         if (MainController.state < 3)
         {
-            if (coll.gameObject.name == "trap" || coll.gameObject.name == "coll_wall" || coll.gameObject.name == "Obstacle" || coll.gameObject.name == "ironObstacle" || coll.gameObject.name == "hollowObstacle" || coll.gameObject.name == "animatedObstacle" || coll.gameObject.name == "brickObstacle" || coll.gameObject.name == "woodObstacle" || coll.gameObject.name == "rockObstacle" || coll.gameObject.name == "stairObstacle" || coll.gameObject.name == "anim_door2_l" || coll.gameObject.name == "anim_door2_r")
+            if (coll.gameObject.name == "trap" || coll.gameObject.name == "coll_wall" || coll.gameObject.name == "Obstacle" || coll.gameObject.name == "ironObstacle" || coll.gameObject.name == "animatedObstacle" || coll.gameObject.name == "brickObstacle" || coll.gameObject.name == "woodObstacle" || coll.gameObject.name == "rockObstacle" || coll.gameObject.name == "stairObstacle" || coll.gameObject.name == "anim_door2_l" || coll.gameObject.name == "anim_door2_r")
             {
                 // gameover stays 1 after the first hit so later contacts in the same crash are
                 // ignored.
@@ -930,7 +930,7 @@ public class CarMoveS : MonoBehaviour
             }
         }
 
-        else if (coll.gameObject.name == "water")
+        else if (coll.gameObject.name == "water" || coll.gameObject.name == "water2")
         {
             StartCoroutine(Drown(coll.gameObject));
         }
@@ -1096,15 +1096,19 @@ public class CarMoveS : MonoBehaviour
         {
             g.collider.isTrigger = false;
         }
-		// The final restore only touches the kart's materials 0 and 1.
+		// The final restore touches the kart's material 1 on KartParentSmall0 alone, the only kart
+		// with two kart materials.
 		gameObject.transform.FindChild("Kart").gameObject.renderer.materials[0].shader = Shader.Find("Diffuse");
-		gameObject.transform.FindChild("Kart").gameObject.renderer.materials[1].shader = Shader.Find("Diffuse");
 		Color color0r = Color.white;
 		Color color1r = Color.white;
 		color0r.a = 1f;
 		color1r.a = 1f;
 		gameObject.transform.FindChild("Kart").gameObject.renderer.materials[0].color = color0r;
-		gameObject.transform.FindChild("Kart").gameObject.renderer.materials[1].color = color1r;
+		if(this.gameObject.name == "KartParentSmall0")  //mechanic
+		{
+			gameObject.transform.FindChild("Kart").gameObject.renderer.materials[1].shader = Shader.Find("Diffuse");
+			gameObject.transform.FindChild("Kart").gameObject.renderer.materials[1].color = color1r;
+		}
     }
     
     /// <summary>
@@ -1220,11 +1224,13 @@ public class CarMoveS : MonoBehaviour
         Camera.main.transform.LookAt(g.transform);
         Camera.main.rigidbody.isKinematic = true;
         g.GetComponent<MeshExploder>().Explode();
+        g.AddComponent<RepositionObstacle>();
         if(MainController.ismusic == true)
         {
              SoundScript.soundObject.audio.PlayOneShot(SoundScript.mine_explosion);
         }
         chassis.transform.FindChild("Kart").gameObject.GetComponent<MeshExploder>().Explode();
+        chassis.transform.FindChild("Kart").gameObject.AddComponent<RepositionObstacle>();
         // Multiplying by 100 throws the mine and chassis far out of play; the mine is divided back
         // after 2 s but the chassis is not.
         g.transform.position = g.transform.position*100;

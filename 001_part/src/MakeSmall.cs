@@ -79,6 +79,7 @@ public class MakeSmall : MonoBehaviour
             }
             collider.enabled = true;
             Destroy(GetComponent<MakeSmall>());
+            return;
         }
         if (coinpos_state == 1)
         {

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Brings back an obstacle that a rat kart exploded: once a crash raises
-/// MainController.ObstacleReposition, its renderers show again and this component goes.
+/// Brings back what was exploded (an obstacle a rat kart hit, a mine and the kart's body): once a
+/// crash or a mine raises MainController.ObstacleReposition, its renderers show again and this
+/// component goes.
 /// </summary>
 public class RepositionObstacle : MonoBehaviour
 {
