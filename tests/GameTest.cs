@@ -20,6 +20,8 @@ public abstract class GameTest
 		Application.targetFrameRate = 30;
 		VehicleSelection.vehicle_number = 0;
 		PlayerProperties.number_of_lives = 0;
+		// A crash that a test ends within its first second leaves the static pause on.
+		CarMoveS.pause = false;
 		UnityEngine.Random.seed = 0;
 		EngineHost.SceneBuilder = name => { };
 		EngineHost.Load("test");
