@@ -112,18 +112,20 @@ public static class Scenes
 		cam.AddComponent<camerashake>();
 		cam.AddComponent<CameraAngleChange>();
 
-		Hud();
-		Report();
-		Obj("loadingcam", Vector3.zero).transform.localScale = Vector3.zero;
-		Sounds();
+		// The karts come before the HUD and report objects, so that in the frame the shop swaps
+		// the kart, the old kart's MainController has drawn already and the new one takes the
+		// restart after its own Start.
 		Track();
-
 		for (int i = 0; i <= VehicleSelection.total; i++)
 		{
 			GameObject kart = Kart(i);
 			kart.transform.position = GameObject.Find("spstart1").transform.position;
 			kart.transform.rotation = GameObject.Find("spstart1").transform.rotation;
 		}
+		Hud();
+		Report();
+		Obj("loadingcam", Vector3.zero).transform.localScale = Vector3.zero;
+		Sounds();
 		Obj("effects", Vector3.zero).AddComponent<LoadedEffects>();
 	}
 

@@ -68,5 +68,15 @@ public class ShopTests : SceneTest
 		Assert.Same(CarMoveS.chassis.transform, Camera.main.GetComponent<SmoothFollow2cs>().objectToFollow);
 		Assert.Equal(Vector3.zero.ToString(), MainController.r_container.transform.localPosition.ToString());
 		Assert.Equal(0f, MainController.reportcam.transform.localScale.x);
+
+		Player.Speed(40);
+		Frames(30);
+		Assert.True(Kart.transform.position.x < -30f);
+		Assert.Null(GameObject.Find("wrongway"));
+		Crash("woodObstacle");
+		Frames(30);
+		Assert.Equal(3, MainController.state);
+		Assert.Equal(1f, GameObject.Find("r_gameover_menu").transform.localScale.x);
+		Assert.DoesNotContain("Error", log.ToString());
 	}
 }

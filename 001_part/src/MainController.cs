@@ -28,7 +28,7 @@ public class MainController : MonoBehaviour
 	Texture2D[] sector_completed;
 
 	GameObject cam;
-	GameObject controls;
+	static GameObject controls;
 	
 	public static int difficulty = 1;
 	public static int difficulty_int = 0;
@@ -250,8 +250,11 @@ public class MainController : MonoBehaviour
 		// inclusive.
 		if (transform.name == "KartParentSmall" + VehicleSelection.vehicle_number)
 		{
-			controls = GameObject.Find("controls");
-			controls.SetActive(false);
+			if (GameObject.Find("controls"))
+			{
+				controls = GameObject.Find("controls");
+				controls.SetActive(false);
+			}
 			for (int i = 0; i <= VehicleSelection.total; i++)
 			{
 				if (i != VehicleSelection.vehicle_number)

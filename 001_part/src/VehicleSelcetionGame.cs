@@ -273,6 +273,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 		DirectionTest.kart = g;
 		DirectionTest2.kart = g;
 		DirectionTest3.kart = g;
+		DirectionTest3.spos = g.transform.FindChild("dummyspherepos").gameObject;
 		AnimDoorL.chassis = g;
 		AnimDoorR.chassis = g;
 		CuttingRing.chassis = g;
