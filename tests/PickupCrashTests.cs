@@ -202,7 +202,7 @@ public class PickupCrashTests : SceneTest
 	}
 
 	[Fact]
-	public void AFallCostsOneLife()
+	public void AFallAndWater2EachCostOneLife()
 	{
 		Drive();
 		PlayerProperties.number_of_lives = 3;
@@ -210,13 +210,8 @@ public class PickupCrashTests : SceneTest
 		Frames(55);
 		Assert.Equal(19, MainController.state);
 		Assert.Equal(2, PlayerProperties.number_of_lives);
-	}
 
-	[Fact]
-	public void Water2TripsTheKart()
-	{
-		Drive();
-		PlayerProperties.number_of_lives = 2;
+		Player.Tap("r_ok_crashed", "reportcam");
 		Player.Touch("water2");
 		Frames(55);
 		Assert.Equal(18, MainController.state);
