@@ -179,33 +179,21 @@ public class PickupCrashTests : SceneTest
 	}
 
 	[Fact]
-	public void WaterDrownsAndAHoleEndsTheLastLife()
+	public void WaterAFallAndWater2EachCostOneLifeAndAHoleEndsTheLast()
 	{
 		Drive();
-		PlayerProperties.number_of_lives = 2;
+		PlayerProperties.number_of_lives = 4;
 		Player.Touch("water");
 		Frames(25);
 		Assert.True(Kart.collider.isTrigger);
 		Assert.True(Kart.transform.position.y < -0.3f);
 		Frames(26);
 		Assert.Equal(5, MainController.state);
-		Assert.Equal(1, PlayerProperties.number_of_lives);
+		Assert.Equal(3, PlayerProperties.number_of_lives);
 		Assert.Equal("drowned", MainController.r_pic.renderer.material.mainTexture.name);
 		Assert.False(Kart.collider.isTrigger);
 
 		Player.Tap("r_ok_crashed", "reportcam");
-		Player.Touch("hollowObstacle");
-		Frames(55);
-		Assert.Equal(3, MainController.state);
-		Assert.Equal(0, PlayerProperties.number_of_lives);
-		Assert.Equal("felldown", MainController.r_pic.renderer.material.mainTexture.name);
-	}
-
-	[Fact]
-	public void AFallAndWater2EachCostOneLife()
-	{
-		Drive();
-		PlayerProperties.number_of_lives = 3;
 		Player.Touch("hollowObstacle");
 		Frames(55);
 		Assert.Equal(19, MainController.state);
@@ -217,5 +205,12 @@ public class PickupCrashTests : SceneTest
 		Assert.Equal(18, MainController.state);
 		Assert.Equal(1, PlayerProperties.number_of_lives);
 		Assert.Equal("tripped", MainController.r_pic.renderer.material.mainTexture.name);
+
+		Player.Tap("r_ok_crashed", "reportcam");
+		Player.Touch("hollowObstacle");
+		Frames(55);
+		Assert.Equal(3, MainController.state);
+		Assert.Equal(0, PlayerProperties.number_of_lives);
+		Assert.Equal("felldown", MainController.r_pic.renderer.material.mainTexture.name);
 	}
 }
