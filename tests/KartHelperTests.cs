@@ -123,6 +123,13 @@ public class KartHelperTests : SceneTest
 		heading.transform.eulerAngles = new Vector3(0, 270, 0);
 		Frames(2);
 		Assert.Null(GameObject.Find("wrongway"));
+
+		// DirectionTest2's Start may hide the warning before DirectionTest3's Start looks it up.
+		GameObject late = Place("late", Vector3.zero);
+		late.AddComponent<DirectionTest2>();
+		late.AddComponent<DirectionTest3>();
+		Frames(1);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]

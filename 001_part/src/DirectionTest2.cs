@@ -17,7 +17,11 @@ public class DirectionTest2 : MonoBehaviour {
 	
 	public static void init(){
 		kart=GameObject.Find("KartParentSmall"+VehicleSelection.vehicle_number);
-		wrongway=GameObject.Find("wrongway");
+		// Find sees active objects only; if this class's Start has already hidden the warning, the
+		// object it kept is used.
+		if(GameObject.Find("wrongway")){
+			wrongway=GameObject.Find("wrongway");
+		}
 		wrongway.SetActive(false);
 	}
 
