@@ -96,6 +96,11 @@ public class PickupCrashTests : SceneTest
 		Frames(1);
 		Assert.True(brick.renderer.enabled);
 		Assert.Null(brick.GetComponent<RepositionObstacle>());
+
+		Player.Touch("arrmor1");
+		Frames(13 * 30);
+		Assert.True(brick.collider.isTrigger);
+		Assert.False(GameObject.Find("ironObstacle").collider.isTrigger);
 	}
 
 	[Fact]

@@ -1090,11 +1090,11 @@ public class CarMoveS : MonoBehaviour
     		}
     		yield return new WaitForSeconds(0.3f);
   		}
-        // This sets every obstacle solid, including the brick and wood ones that Start made
+        // This sets every obstacle solid again, except the brick and wood ones that Start made
         // triggers for vehicle numbers 4 and above.
         foreach(GameObject g in obstacles)
         {
-            g.collider.isTrigger = false;
+            g.collider.isTrigger = VehicleSelection.vehicle_number >= 4 && (g.name=="brickObstacle" || g.name=="woodObstacle");
         }
 		// The final restore touches the kart's material 1 on KartParentSmall0 alone, the only kart
 		// with two kart materials.
