@@ -39,9 +39,17 @@ public class CameraTests : GameTest
 		Frames(30);
 		Near(-3f, follow.transform.position.y, 0.05f);
 
-		follow.gameObject.SendMessage("OnTriggerStay", Tunnel());
+		Collider tunnel = Tunnel();
+		follow.gameObject.SendMessage("OnTriggerStay", tunnel);
 		Frames(10);
 		Assert.InRange(follow.distance, 6.8f, 6.9f);
+		// Staying in the tunnel keeps one pull-in going, not one more each frame.
+		for (int i = 0; i < 10; i++)
+		{
+			follow.gameObject.SendMessage("OnTriggerStay", tunnel);
+			Frames(1);
+		}
+		Assert.InRange(follow.distance, 6.5f, 6.6f);
 		Near(150f, SmoothFollow2cs.Remap(5, 0, 10, 100, 200));
 	}
 

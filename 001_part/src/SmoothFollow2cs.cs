@@ -68,12 +68,14 @@ public class SmoothFollow2cs : MonoBehaviour {
     }
     void OnTriggerStay(Collider coll)
     {
-        // OnTriggerStay fires on every physics step inside the tunnel, so this runs repeatedly
-        // there. Any name containing "tunnel" matches, with case counting.
+        // OnTriggerStay fires on every physics step inside the tunnel, so the one pull-in is
+        // restarted there each time, and the way back begins 1 s after the tunnel ends. Any name
+        // containing "tunnel" matches, with case counting.
         if (Regex.IsMatch(coll.gameObject.name, "tunnel"))
         {
             StopCoroutine("Distincrease");
-            StartCoroutine(DistReduce());
+            StopCoroutine("DistReduce");
+            StartCoroutine("DistReduce");
         }
     }
 
@@ -87,7 +89,7 @@ public class SmoothFollow2cs : MonoBehaviour {
             yield return null;
         }
         yield return new WaitForSeconds(1f);
-        StartCoroutine(Distincrease());
+        StartCoroutine("Distincrease");
     }
     IEnumerator Distincrease()
     {

@@ -82,7 +82,7 @@ public class SmoothFollow2cscurrent : MonoBehaviour {
             distance -= 0.42f;
             yield return null;
         }
-        StartCoroutine(Distincrease());
+        StartCoroutine("Distincrease");
     }
     IEnumerator Distincrease()
     {

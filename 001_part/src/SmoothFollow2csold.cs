@@ -62,7 +62,7 @@ public class SmoothFollow2csold : MonoBehaviour {
             distance -= 0.42f;
             yield return null;
         }
-        StartCoroutine(Distincrease());
+        StartCoroutine("Distincrease");
     }
     IEnumerator Distincrease()
     {

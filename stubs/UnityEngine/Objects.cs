@@ -224,6 +224,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal IEnumerator routine;
+		internal string name;
 		internal int resumeFrame;
 		internal double resumeTime;
 		internal bool done;
@@ -261,8 +262,21 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Unity stops by name only the coroutines started by name, and none are here.</summary>
-		public void StopCoroutine(string methodName) { }
+		/// <summary>Starts this behaviour's coroutine method by its name, so it can be stopped by name.</summary>
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Coroutine c = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+			c.name = methodName;
+			return c;
+		}
+
+		/// <summary>Stops only the coroutines started by that name, as Unity does.</summary>
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine c in coroutines)
+				if (c.name == methodName)
+					c.done = true;
+		}
 
 		internal void DoAwake()
 		{
