@@ -51,6 +51,7 @@ public class ShopTests : SceneTest
 		Assert.Equal(0f, MainController.r_container.transform.localPosition.x);
 		Assert.Equal(0, VehicleSelcetionGame.index);
 		Assert.Equal(3, MainController.state);
+		Assert.Equal(GameObject.Find("c0").transform.position.ToString(), GameObject.Find("vehicle_cam").transform.position.ToString());
 	}
 
 	[Fact]

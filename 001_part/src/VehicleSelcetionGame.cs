@@ -256,10 +256,11 @@ public class VehicleSelcetionGame : MonoBehaviour {
 			if(GUI.Button(new Rect(0.0f,Screen.height-Screen.height/3,Screen.width/6*VehicleSelection.width_f,Screen.width/10*VehicleSelection.height_f),VehicleSelection.back_tex)){
 				MainController.r_container.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 				lockscreen.SetActive(false);
-				// Leaving the shop resets the selection to the first kart, while the camera stays
-				// where it last was.
+				// Leaving the shop resets the selection, and the camera with it, to the first kart.
 				index = 0;
 				state = 0;
+				vechilce_cam.transform.position = checkpoints[0].transform.position;
+				vechilce_cam.transform.rotation = checkpoints[0].transform.rotation;
 
 			}
 
