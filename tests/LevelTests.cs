@@ -119,8 +119,10 @@ public class LevelTests : SceneTest
 		Crash("coll_wall");
 		Assert.Equal(4, MainController.state);
 		Assert.Contains("[sound] wall", log.ToString());
+		Assert.Null(GameObject.Find("controls"));
 		Player.Tap("r_ok_crashed", "reportcam");
 		KartAt("spawnpoint2");
+		Assert.NotNull(GameObject.Find("controls"));
 
 		Player.Speed(30);
 		Player.Place("spawnpoint3");

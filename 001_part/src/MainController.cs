@@ -131,9 +131,10 @@ public class MainController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns per-run state to its starting values after any respawn. Pickups are shown again, the
-	/// spawn-point flags and wrong-way flags are cleared, the spawn doors are hidden and the
-	/// direction test restarts. The caller must set 'state' and place the chassis first.
+	/// Returns per-run state to its starting values after any respawn. The controls that the menus
+	/// hid and the pickups are shown again, the spawn-point flags and wrong-way flags are cleared,
+	/// the spawn doors are hidden and the direction test restarts. The caller must set 'state' and
+	/// place the chassis first.
 	/// </summary>
 	public static void state_init()
 	{
@@ -148,6 +149,7 @@ public class MainController : MonoBehaviour
 		
 		CarMoveS.pausecheck_bool = false;
 		pause_alert.SetActive(false);
+		controls.SetActive(true);
 		
 		// With no special points left for this level and sublevel, the buffer is cleared.
 		if (Specialpointscript.special_names[level][sublevel].Count == 0)
