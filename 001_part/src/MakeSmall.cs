@@ -21,10 +21,11 @@ public class MakeSmall : MonoBehaviour
     public Transform coinpos;
     float lerpfloat;
     /// <summary>
-    /// Per-frame steps. The factor 30 makes them 0.12 and 0.1 when a frame takes 1/30 s.
+    /// Per-frame steps, set from each frame's time. The factor 30 makes them 0.12 and 0.1 when a
+    /// frame takes 1/30 s.
     /// </summary>
-    float scalefactor_plane = 0.12f * Time.deltaTime * 30f;
-    float scalefactor_cheese = 0.1f * Time.deltaTime * 30f;
+    float scalefactor_plane;
+    float scalefactor_cheese;
     int coinpos_state = 1;
     Vector3 coinpos_scale, cheese_original_scale, cheese_original_pos;
     int coinpos_int;
@@ -47,6 +48,8 @@ public class MakeSmall : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        scalefactor_plane = 0.12f * Time.deltaTime * 30f;
+        scalefactor_cheese = 0.1f * Time.deltaTime * 30f;
         transform.localScale = new Vector3(transform.localScale.x - scalefactor_cheese, transform.localScale.y - scalefactor_cheese, transform.localScale.z - scalefactor_cheese);
         if (transform.localScale.x <= 0f)
         {
