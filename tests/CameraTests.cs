@@ -118,13 +118,18 @@ public class CameraTests : GameTest
 	{
 		GameObject cam = MainCamera();
 		cam.AddComponent<camerashake>();
+		Frames(1);
 		camerashake.shake = 20;
 		bool tilted = false;
+		float pitch = 4.895f;
 		for (int i = 0; i < 20; i++)
 		{
 			Frames(1);
-			tilted |= Signed(cam.transform.eulerAngles.x) != 4.895f;
-			Assert.InRange(Signed(cam.transform.eulerAngles.x), -5.5f, 4.5f);
+			float now = Signed(cam.transform.eulerAngles.x);
+			tilted |= now != 4.895f;
+			// Each frame tilts the pitch it had by -5 to 4 degrees.
+			Assert.InRange(now - pitch, -5.01f, 4.01f);
+			pitch = now;
 		}
 		Assert.True(tilted);
 		Assert.Equal(0f, camerashake.shake);

@@ -41,9 +41,10 @@ public class AnimDoorL : MonoBehaviour
         }
         if (state == 1)
         {
-            if (!play)
+            if (!play && lim > 0f)
             {
-                // The play flag stops the creak from restarting during its 3 second window.
+                // The creak plays only while the door moves; the play flag stops it from
+                // restarting during its 3 second window.
                 StartCoroutine(audioplay());
             }
             // lim is the travel left: 8.4 in steps of 0.18 is about 47 frames per full swing.

@@ -290,9 +290,6 @@ public class CarMoveS : MonoBehaviour
     {
         GUI.backgroundColor = Color.clear;
 
-        // Distance is accumulated here each GUI event, so it runs more than once per frame; at 30
-        // units/s over 0.02 s it adds 30*0.02*10/30 = 0.2 m per call.
-        PlayerProperties.distance += (chassis.rigidbody.velocity.magnitude * Time.deltaTime * 10f / 30f);
         distance_hud.text = "" + Mathf.Floor(PlayerProperties.distance) + "m";
 
         // level and sublevel index the jagged tables directly, so they must be within the bounds
@@ -344,6 +341,9 @@ public class CarMoveS : MonoBehaviour
 
     void Update()   
     {
+        // Distance is accumulated once per frame; at 30 units/s over 0.02 s it adds
+        // 30*0.02*10/30 = 0.2 m.
+        PlayerProperties.distance += (chassis.rigidbody.velocity.magnitude * Time.deltaTime * 10f / 30f);
         if (pause == false)
         {
             if (gravity_state == 0)
@@ -360,7 +360,7 @@ public class CarMoveS : MonoBehaviour
 
             if(gravity_check == true)
             {
-                for(int i=0;i<check_gravity.Length;i++)
+                for(int i=0;i<check_gravity.Length && gravity_check;i++)
                 {
 
                     // A gravity point counts as reached within 12 units of the chassis.

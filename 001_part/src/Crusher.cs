@@ -28,8 +28,8 @@ public class Crusher: MonoBehaviour
 		   distance *=60;	
 		}
 			
-		// World position. The crusher travels between 4.8 below and 4.8 above it on the chosen
-		// axis.
+		// World position. The crusher travels between distance below and distance above it on the
+		// chosen axis.
 		initpos = transform.position;
 		
 	}
@@ -49,7 +49,7 @@ public class Crusher: MonoBehaviour
 			// keeps growing.
 			if (direction == 0)
 			{
-			  if(transform.position.y > initpos.y -4.8f)
+			  if(transform.position.y > initpos.y -distance)
 			  {
 				
 				 transform.position = new Vector3(transform.position.x,transform.position.y - speed*myanimcurve.Evaluate(count),transform.position.z);
@@ -68,7 +68,7 @@ public class Crusher: MonoBehaviour
 			
 			else if (direction == 1)
 			{
-				if(transform.position.z > initpos.z -4.8f)
+				if(transform.position.z > initpos.z -distance)
 				{
 					
 				transform.position = new Vector3(transform.position.x,transform.position.y,transform.position.z - speed *myanimcurve.Evaluate(count));
@@ -85,7 +85,7 @@ public class Crusher: MonoBehaviour
 			
 			else if (direction == 2)
 			{
-				if(transform.position.x > initpos.x -4.8f)
+				if(transform.position.x > initpos.x -distance)
 				{
 					
 				transform.position = new Vector3 (transform.position.x - speed  *myanimcurve.Evaluate(count),transform.position.y,transform.position.z);
@@ -115,7 +115,7 @@ public class Crusher: MonoBehaviour
 			
 			  if (direction == 0)
 			  {
-				if(transform.position.y < initpos.y +4.8f)
+				if(transform.position.y < initpos.y +distance)
 				{
 				
 				 
@@ -136,7 +136,7 @@ public class Crusher: MonoBehaviour
 			 
 			  else if (direction == 1)
 			  {
-				if(transform.position.z < initpos.z +4.8f)
+				if(transform.position.z < initpos.z +distance)
 				{
 					
 				transform.position = new Vector3 (transform.position.x,transform.position.y,transform.position.z + speed*myanimcurve.Evaluate(count));
@@ -155,7 +155,7 @@ public class Crusher: MonoBehaviour
 			  
 			  else if (direction == 2)
 			  {
-				if(transform.position.x < initpos.x +4.8f)
+				if(transform.position.x < initpos.x +distance)
 				{
 					
 				transform.position = new Vector3 (transform.position.x + speed*myanimcurve.Evaluate(count),transform.position.y,transform.position.z);

@@ -31,6 +31,8 @@ public class DirectionTest : MonoBehaviour {
 			// A new marker is placed at most once per timelimit seconds of real time.
 			if(t+timelimit<=Time.realtimeSinceStartup){
 				if(current){
+					// The marker pushed out of the stack is no longer needed.
+					if(mystack[6]){Destroy(mystack[6]);}
 				for(int i=6;i>=1;i--){
 						mystack[i]=mystack[i-1];
 					}

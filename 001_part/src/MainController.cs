@@ -567,7 +567,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,8);
+					int num = (int) UnityEngine.Random.Range(1,9);
 					if (num == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);
@@ -690,7 +690,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,8);
+					int num = (int) UnityEngine.Random.Range(1,9);
 					if (num == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);
@@ -777,7 +777,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,8);
+					int num = (int) UnityEngine.Random.Range(1,9);
 					if (num == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);

@@ -17,9 +17,8 @@ public class camerashake : MonoBehaviour {
         if (shake != 0)
         {
             shake--;
-            // localRotation is a quaternion, so its x, y, z are components, not degrees.
             // Random.Range with ints excludes the max, giving tilts of -5 to 4.
-            Camera.mainCamera.transform.eulerAngles = new Vector3(cam.localRotation.x + Random.Range(-5, 5), cam.localRotation.y, cam.localRotation.z + Random.Range(0, 0));
+            Camera.mainCamera.transform.eulerAngles = new Vector3(cam.localEulerAngles.x + Random.Range(-5, 5), cam.localEulerAngles.y, cam.localEulerAngles.z + Random.Range(0, 0));
         }
         else
         {
