@@ -45,6 +45,10 @@ public class DirectionTest3 : MonoBehaviour {
 				
 						if(transform.eulerAngles.y<360){
 							if (kart.rigidbody.velocity.magnitude > 0 && t + timelimit <= Time.realtimeSinceStartup) {
+								// Only the newest marker is read, so the one before it goes.
+								if (current) {
+									Destroy (current);
+								}
 								current = (GameObject)Instantiate (s);
 								current.tag="directiontag";
 								current.name = "ss" + namecount;
