@@ -14,11 +14,11 @@ public class NewBehaviourScript : MonoBehaviour
 	}
 	
 	
-	void Update () 
+	void FixedUpdate () 
 	{
 		
-		// Pushes along the chassis's local down every frame, so the total push grows with frame
-		// rate.
+		// Pushes along the chassis's local down every physics step, so the push does not depend on
+		// the frame rate.
 		rigidbody.AddForce(transform.up*-1*downforce);
 	
 	}

@@ -513,11 +513,13 @@ public class VehicleSelection : MonoBehaviour {
 	 else{
 	 	 
 	 
-	 // Same visibility rules while locked, but the price text is left unchanged.
+	 // Same visibility rules while locked, so the price text is written here too: after a buy the
+	 // button is already visible.
 	 if(cheese_lock[index]<cheese_lock_max[index]){
 	 for(int i=1;i<7;i++){if(i!=index){but_cheese[i].gameObject.SetActive(false);}}
 	 if(!but_cheese[index].gameObject.activeInHierarchy){
 	 but_cheese[index].gameObject.SetActive(true);
+	 	 txt_cheese[index].text=""+cheese_cost[index,cheese_lock[index]];
 	 }
 	 }
 	 else{
@@ -528,6 +530,7 @@ public class VehicleSelection : MonoBehaviour {
 	 for(int i=1;i<7;i++){if(i!=index){but_life[i].gameObject.SetActive(false);}}
 	 if(!but_life[index].gameObject.activeInHierarchy){
 	 but_life[index].gameObject.SetActive(true);
+	 	 txt_life[index].text=""+life_cost[index,life_lock[index]];
 	 }
 	 }
 	 else{
