@@ -135,6 +135,8 @@ public class FacadeTests : SceneTest
 	public void AchievementsAreKeptAndLoaded()
 	{
 		string loaded = null;
+		int earlier = 0;
+		Facade.LoadAchievements(d => earlier++);
 		Facade.UnlockAchievement("first_cheese");
 		Facade.IncrementAchievement("laps", 2);
 		Facade.IncrementAchievement("laps", 3);
@@ -144,6 +146,7 @@ public class FacadeTests : SceneTest
 		Assert.Contains("\"first_cheese\":\"unlocked\"", loaded);
 		Assert.Contains("\"laps\":\"5\"", loaded);
 		Assert.Contains("\"secret\":\"revealed\"", loaded);
+		Assert.Equal(1, earlier);
 	}
 
 	[Fact]

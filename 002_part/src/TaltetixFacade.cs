@@ -381,10 +381,15 @@ public sealed class TaltetixFacade
 		{
 			if (onComplete != null)
 			{
-				// Removing the handler before adding it keeps repeated calls with the same
-				// delegate from firing twice. The handler stays subscribed afterwards.
-				FacadeListener.OnLoadAchievementsCompleteEvent -= onComplete;
-				FacadeListener.OnLoadAchievementsCompleteEvent += onComplete;
+				// The handler removes itself after the first result, so callbacks of earlier calls
+				// do not pile up and fire again.
+				Action<string> onResult = null;
+				onResult = delegate (string data)
+				{
+					FacadeListener.OnLoadAchievementsCompleteEvent -= onResult;
+					onComplete (data);
+				};
+				FacadeListener.OnLoadAchievementsCompleteEvent += onResult;
 			}
 			_class.CallStatic ("LoadAchievements");
 		}
@@ -441,11 +446,13 @@ public sealed class TaltetixFacade
 		{
 			Action<string> onResult = null;
 			onResult = delegate(string data) {
+				// SignIn and SignOut share GoogleAuthResultEvent: SignIn's result is left to its
+				// own handler.
+				if (data != null && data.StartsWith ("success"))
+					return;
 				if (data != null) {
 					// Results are matched on their prefix. A payload that starts with neither
-					// "signedout" nor "error" still unsubscribes without calling back. SignIn and
-					// SignOut share GoogleAuthResultEvent, so their pending handlers can catch
-					// each other's result.
+					// "signedout" nor "error" still unsubscribes without calling back.
 					if (data.StartsWith ("signedout")) {
 						if (onSuccess != null)
 							onSuccess ();
@@ -471,6 +478,9 @@ public sealed class TaltetixFacade
 		{
 			Action<string> onResult = null;
 			onResult = delegate(string data) {
+				// SignOut's result is left to its own handler.
+				if (data != null && data.StartsWith ("signedout"))
+					return;
 				if (data != null) {
 					// A "success" prefix means success and an "error" prefix means failure. Any
 					// other payload is dropped, but the handler is still removed.
