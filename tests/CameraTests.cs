@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 31: the follow cameras and the crash shake.</summary>
+/// <summary>The follow cameras and the crash shake.</summary>
 public class CameraTests : GameTest
 {
 	readonly GameObject kart;

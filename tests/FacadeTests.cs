@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Sdk = com.h.a.z.u.Facade4Unity;
 
-/// <summary>Job 35: TaltetixFacade as the menu starts it, against the SDK stand-in.</summary>
+/// <summary>TaltetixFacade as the menu starts it, against the SDK stand-in.</summary>
 public class FacadeTests : SceneTest
 {
 	static TaltetixFacade Facade { get { return TaltetixFacade.Instance; } }

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Kart helper jobs 24, 25 and 27 to 29 (26, the stuck kart, is in LevelTests).</summary>
+/// <summary>The kart helpers: special points, spawn points, wheels, direction tests and gravity
+/// zones (the stuck kart is in LevelTests).</summary>
 public class KartHelperTests : SceneTest
 {
 	static GameObject LooseKart()

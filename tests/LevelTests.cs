@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Level jobs 8 to 10 and 16 to 22: the start, the countdown, the HUD and the report menus.</summary>
+/// <summary>The level: the start, the countdown, the HUD and the report menus.</summary>
 public class LevelTests : SceneTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Menu jobs 1 to 7: the title, browsing, locks, buying, upgrades, play and quit.</summary>
+/// <summary>The menu: the title, browsing, locks, buying, upgrades, play and quit.</summary>
 public class MenuTests : SceneTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 to 14: pickups, a rat kart's explosions, crashes, the mine, water and holes.</summary>
+/// <summary>Pickups, a rat kart's explosions, crashes, the mine, water and holes.</summary>
 public class PickupCrashTests : SceneTest
 {
 	static string LastSound(StringWriter log)

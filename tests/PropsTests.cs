@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 30: obstacles and props move as their scripts say, frame by frame.</summary>
+/// <summary>Obstacles and props move as their scripts say, frame by frame.</summary>
 public class PropsTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 32 and 33: CombineChildren and SoundScript.</summary>
+/// <summary>CombineChildren and SoundScript.</summary>
 public class SceneHelpersTests : GameTest
 {
 	static GameObject Child(Transform parent, string name, Vector3 at, Material m)

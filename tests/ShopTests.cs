@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23: the kart shop that game over's buy button opens.</summary>
+/// <summary>The kart shop that game over's buy button opens.</summary>
 public class ShopTests : SceneTest
 {
 	static void GameOverShop()

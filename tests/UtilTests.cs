@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 36 and 37: LangCodeMap and MCryptUtil.</summary>
+/// <summary>LangCodeMap and MCryptUtil.</summary>
 public class UtilTests
 {
 	[Fact]
