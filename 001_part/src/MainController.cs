@@ -567,8 +567,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,9);
-					if (num == 8)
+					if (UnityEngine.Random.Range(1,9) == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);
 					}
@@ -690,8 +689,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,9);
-					if (num == 8)
+					if (UnityEngine.Random.Range(1,9) == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);
 					}
@@ -777,8 +775,7 @@ public class MainController : MonoBehaviour
 				{
 					controls.SetActive(false);
 					
-					int num = (int) UnityEngine.Random.Range(1,9);
-					if (num == 8)
+					if (UnityEngine.Random.Range(1,9) == 8)
 					{
 						TaltetixFacade.Instance.ShowAd(AD_MODE.FULL, AD_POS.MIDDLE_CENTER);
 					}
@@ -1122,7 +1119,7 @@ public class MainController : MonoBehaviour
 		}
 		
 		
-		float i = (float) 0;
+		float i = 0;
 		
 		float remainder = score % factor;
 		float quotient = score / factor;
@@ -1162,8 +1159,6 @@ public class MainController : MonoBehaviour
 		// 'factor' is fixed from the frame time when the coroutine starts. At 30 fps that is about
 		// 0.1 per frame, so growing to 0.185 * 1.8 ≈ 0.333 takes about four frames.
 		float factor = 0.1f * Time.deltaTime * 30;
-		
-		int remaining = temparray.Length - mylength;
 		
 		for (int i = 0; i < mylength; i += 2)
 		{

@@ -57,7 +57,7 @@ public class SpawnpointRecogniser : MonoBehaviour
 										
 										// Integer division runs before Floor: difficulty 1, 3 of
 										// 10 points gives 100 + 30 = 130.
-										MainController.percent_covered = 100 * MainController.difficulty_int + Mathf.Floor ((float)(MainController.current_percentpoints * 100 / MainController.total_percentpoints));
+										MainController.percent_covered = 100 * MainController.difficulty_int + Mathf.Floor (MainController.current_percentpoints * 100 / MainController.total_percentpoints);
 
 
 								}
