@@ -12,7 +12,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 	float lerp_float = 0.0f;
 	float scroll_speed = 2.3f;
 	
-	Camera vechilce_cam=null;
+	Camera vehicle_cam=null;
 	Camera cam=null;
 	/// <summary>
 	/// Holds markers c0 to c6, which is total+1; raising total needs a bigger array.
@@ -52,7 +52,7 @@ public class VehicleSelcetionGame : MonoBehaviour {
 		}
 		// initialiase variables for wherever the camera is to go 
 		cam = GameObject.Find("reportcam").camera;
-		vechilce_cam = GameObject.Find ("vehicle_cam").camera;
+		vehicle_cam = GameObject.Find ("vehicle_cam").camera;
 		prev_g = checkpoints [0];
 		next_g = checkpoints [1];
 		current_g = checkpoints [0];
@@ -64,8 +64,8 @@ public class VehicleSelcetionGame : MonoBehaviour {
 			// The camera moves from current_g toward prev_g; at scroll_speed 2.3 one scroll takes
 			// about 0.43 seconds.
 			if (lerp_float < 1.0f) {
-				vechilce_cam.transform.position= Vector3.Lerp (current_g.transform.position, prev_g.transform.position, lerp_float);
-				vechilce_cam.transform.rotation= Quaternion.Slerp (current_g.transform.rotation, prev_g.transform.rotation, lerp_float);
+				vehicle_cam.transform.position= Vector3.Lerp (current_g.transform.position, prev_g.transform.position, lerp_float);
+				vehicle_cam.transform.rotation= Quaternion.Slerp (current_g.transform.rotation, prev_g.transform.rotation, lerp_float);
 				lerp_float += Time.deltaTime*scroll_speed;
 			}
 			// Snaps back to state 0 so clicks are accepted again; lerp_float is reset for the next
@@ -76,8 +76,8 @@ public class VehicleSelcetionGame : MonoBehaviour {
 			}
 		} else if (state == 2) {
 			if (lerp_float < 1.0f) {
-				vechilce_cam.transform.position= Vector3.Lerp (current_g.transform.position, next_g.transform.position, lerp_float);
-				vechilce_cam.transform.rotation= Quaternion.Slerp (current_g.transform.rotation, next_g.transform.rotation, lerp_float);
+				vehicle_cam.transform.position= Vector3.Lerp (current_g.transform.position, next_g.transform.position, lerp_float);
+				vehicle_cam.transform.rotation= Quaternion.Slerp (current_g.transform.rotation, next_g.transform.rotation, lerp_float);
 				lerp_float += Time.deltaTime*scroll_speed;
 			}			
 			if (lerp_float >= 1.0f){
@@ -259,8 +259,8 @@ public class VehicleSelcetionGame : MonoBehaviour {
 				// Leaving the shop resets the selection, and the camera with it, to the first kart.
 				index = 0;
 				state = 0;
-				vechilce_cam.transform.position = checkpoints[0].transform.position;
-				vechilce_cam.transform.rotation = checkpoints[0].transform.rotation;
+				vehicle_cam.transform.position = checkpoints[0].transform.position;
+				vehicle_cam.transform.rotation = checkpoints[0].transform.rotation;
 
 			}
 
@@ -287,7 +287,6 @@ public class VehicleSelcetionGame : MonoBehaviour {
 		Specialpointscript.chassis = g;
 		wheelrotation.chassis = g;
 		wheelrotationnoturn.chassis = g;
-		DirectionTest2.kart = g;
 	}
 
 
