@@ -499,12 +499,12 @@ public class CarMoveS : MonoBehaviour
             StartCoroutine(ArmorEffect());
             StartCoroutine(ArmorParticle(coll.transform.position));
 
-            MeshRenderer[] test2;
-		    test2=coll.GetComponentsInChildren<MeshRenderer>();
+            MeshRenderer[] renderers;
+		    renderers=coll.GetComponentsInChildren<MeshRenderer>();
 
-		    for(int i=0;i<test2.Length;i++)
+		    for(int i=0;i<renderers.Length;i++)
 		    {
-		        test2[i].enabled=false;
+		        renderers[i].enabled=false;
 		    }
         }
 
@@ -514,12 +514,12 @@ public class CarMoveS : MonoBehaviour
             StartCoroutine(SpeedEffect());
             StartCoroutine(BoostParticle(coll.transform.position));
 
-            MeshRenderer[] test;
-		    test=coll.GetComponentsInChildren<MeshRenderer>();
+            MeshRenderer[] renderers;
+		    renderers=coll.GetComponentsInChildren<MeshRenderer>();
 
-		    for(int i=0;i<test.Length;i++)
+		    for(int i=0;i<renderers.Length;i++)
 		    {
-		        test[i].enabled=false;
+		        renderers[i].enabled=false;
 		    }
         }
         
@@ -554,12 +554,12 @@ public class CarMoveS : MonoBehaviour
             life_hud.text = "Life " + PlayerProperties.number_of_lives;
             StartCoroutine(HeartParticle(coll.transform.position));
 
-            MeshRenderer[] test2;
-            test2 = coll.GetComponentsInChildren<MeshRenderer>();
+            MeshRenderer[] renderers;
+            renderers = coll.GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < test2.Length; i++)
+            for (int i = 0; i < renderers.Length; i++)
             {
-                test2[i].enabled = false;
+                renderers[i].enabled = false;
             }
         }
 
@@ -572,12 +572,12 @@ public class CarMoveS : MonoBehaviour
         }
         if (Regex.IsMatch(coll.gameObject.name, @"tiimer") &&  coll.gameObject.renderer.enabled == true)
         {
-            MeshRenderer[] test;
-            test = coll.GetComponentsInChildren<MeshRenderer>();
+            MeshRenderer[] renderers;
+            renderers = coll.GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < test.Length; i++)
+            for (int i = 0; i < renderers.Length; i++)
             {
-                test[i].enabled = false;
+                renderers[i].enabled = false;
             }
         }
 

@@ -330,14 +330,14 @@ public class MainController : MonoBehaviour
 			
 			Specialpointscript.buffer = null;
 			
-			string test = Application.loadedLevelName;
+			string scene = Application.loadedLevelName;
 			
 			
 			// The level and sublevel come from fixed character positions in the scene name. For
 			// "scener0s0", index 6 is '0', giving level 0, and index 8 is '0', giving sublevel 0.
 			// Any scene name with a different layout gives other digits or fails in int.Parse.
-			level = int.Parse("" + (test[6]));
-			sublevel = int.Parse("" + (test[8]));
+			level = int.Parse("" + (scene[6]));
+			sublevel = int.Parse("" + (scene[8]));
 			
 	
 			cheese_particle = GameObject.FindGameObjectsWithTag("cheese_particle");
