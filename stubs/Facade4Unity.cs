@@ -94,7 +94,8 @@ namespace com.h.a.z.u
 		public static long GetWeeklyRankLeftTime(string tag)
 		{
 			DateTime now = DateTime.UtcNow;
-			DateTime next = now.Date.AddDays(((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7 == 0 ? 7 : ((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7);
+			int days = ((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7;
+			DateTime next = now.Date.AddDays(days == 0 ? 7 : days);
 			return (long)(next - now).TotalMilliseconds;
 		}
 		public static string GetRankTags() { return string.Join(",", ranks.Keys); }
